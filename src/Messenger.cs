@@ -1,0 +1,11 @@
+ public delegate void Callback();
+ public delegate void Callback<T>(T arg1);
+ public delegate void Callback<T, U>(T arg1, U arg2);
+ public delegate void Callback<T, U, V>(T arg1, U arg2, V arg3);
+ /// <summary>
+ /// Listener-mode setting: whether a message must have a listener.
+ /// </summary>
+ public enum MessengerMode {
+     DONT_REQUIRE_LISTENER,
+     REQUIRE_LISTENER,
+ }
