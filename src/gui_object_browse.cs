@@ -9,7 +9,7 @@ public class gui_object_browse : gui_object_base {
 	/// <summary>
 	/// Only the two deactive states hide the texture; every other state shows it.
 	/// </summary>
-	public enum State_GUI {state_deactive, state_deactive2, state_active, state_open, state_close2 ,state_open2, state_close}
+	public enum State_GUI {state_deactive, state_deactive2, state_active, state_open, state_close2 ,state_open2, state_close, state_close_change = state_deactive}
 
 	private State_GUI _state;
 	private Vector2 _centerDefault;
