@@ -34,7 +34,7 @@ namespace UnityEngine
 
 	public enum SystemLanguage { English, Russian }
 
-	public enum ThreadPriority { Low, BelowNormal, Normal, High }
+	public enum ThreadPriority { Low, Normal }
 
 	public static class Application
 	{

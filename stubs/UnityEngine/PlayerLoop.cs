@@ -67,7 +67,10 @@ namespace UnityEngine
 			}
 			SendAll("Update");
 			foreach (Routine r in routines.ToArray())
-				if (!r.owner.destroyed && r.frame != frameCount && Ready(r)) Step(r);
+			{
+				if (r.owner.destroyed) routines.Remove(r);
+				else if (r.frame != frameCount && Ready(r)) Step(r);
+			}
 			foreach (Animation a in Object.FindObjectsOfType<Animation>())
 				a.Advance(Time.deltaTime);
 			SendAll("LateUpdate");
