@@ -17,7 +17,7 @@ using System.Collections.Generic;
  /// works in DEFAULT_MODE: under REQUIRE_LISTENER a message that nobody hears throws.
  /// </summary>
  static public class MessengerInternal {
-     static public Dictionary<string, Delegate> eventTable = new Dictionary<string, Delegate>();
+     static Dictionary<string, Delegate> eventTable = new Dictionary<string, Delegate>();
      static public MessengerMode DEFAULT_MODE = MessengerMode.DONT_REQUIRE_LISTENER;
 
      static public void AddListener(string eventType, Delegate listener) {

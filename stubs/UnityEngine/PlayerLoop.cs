@@ -58,7 +58,7 @@ namespace UnityEngine
 			time += frameTime;
 			Time.deltaTime = frameTime * Time.timeScale;
 			Input.BeginFrame();
-			foreach (MonoBehaviour mb in Behaviours())
+			foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>())
 			{
 				if (mb.started) continue;
 				mb.started = true;
@@ -216,14 +216,9 @@ namespace UnityEngine
 			r.seconds = r.waitFor is WaitForSeconds ? ((WaitForSeconds)r.waitFor).seconds : 0;
 		}
 
-		static List<MonoBehaviour> Behaviours()
-		{
-			return new List<MonoBehaviour>(Object.FindObjectsOfType<MonoBehaviour>());
-		}
-
 		static void SendAll(string message)
 		{
-			foreach (MonoBehaviour mb in Behaviours())
+			foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>())
 				if (!mb.destroyed && mb.enabled && mb.started) Send(mb, message);
 		}
 

@@ -14,6 +14,9 @@ public class Game
 {
 	StringWriter output = new StringWriter();
 
+	// The tests read the labels in English unless they choose the system language themselves.
+	static Game() { Environment.SetEnvironmentVariable("LANG", "C.UTF-8"); }
+
 	/// <param name="prefs">"Key value" pairs saved before the start: an int, a float with a point, or a string.</param>
 	public Game(params string[] prefs)
 	{

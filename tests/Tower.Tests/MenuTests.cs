@@ -45,8 +45,10 @@ public class MenuTests
 		Assert.Contains("label \"1\" click 114 342", game.Run("click 112 40", "wait 2", "show"));
 		Assert.Contains("label \"Play\"", game.Run("key Escape", "wait 3", "show"));
 		Assert.Contains("MenuState int 0", game.Run("prefs"));
-		// The saved page comes back when the menu loads again.
-		Assert.Contains("label \"16\" click 690 182", new Game("MenuState 2").Show());
+		// The saved page comes back when the menu loads again, and Back leads from it to the main page.
+		game = new Game("MenuState 2");
+		Assert.Contains("label \"16\" click 690 182", game.Show());
+		Assert.Contains("label \"Play\"", game.Run("click 112 40", "wait 2", "click 112 40", "wait 3", "show"));
 	}
 
 	[Fact]
