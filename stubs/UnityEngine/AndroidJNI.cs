@@ -12,36 +12,35 @@ namespace UnityEngine
 		/// <summary>The banner of the Android side: adverts enabled or disabled, banner shown or hidden.</summary>
 		public static bool adsEnabled = true, bannerShown;
 
-		static readonly string[] names = { "com/unity3d/player/UnityPlayer", "com/torrezo/tower/RecdenactActivity",
-			"currentActivity", "EnableAds", "DisableAds", "ShowAdv", "HideAdv" };
-		static readonly IntPtr activity = (IntPtr)100;
-
-		static IntPtr Handle(string name) { return (IntPtr)(Array.IndexOf(names, name) + 1); }
+		const string playerClass = "com/unity3d/player/UnityPlayer", activityClass = "com/torrezo/tower/RecdenactActivity";
+		static readonly string[] adMethods = { "EnableAds", "DisableAds", "ShowAdv", "HideAdv" };
+		static readonly IntPtr player = (IntPtr)1, activity = (IntPtr)2, currentActivity = (IntPtr)3, instance = (IntPtr)4;
+		const int firstMethod = 10;
 
 		public static int AttachCurrentThread() { return 0; }
 		public static IntPtr FindClass(string name)
 		{
-			IntPtr h = Handle(name);
-			return h == Handle(names[0]) || h == Handle(names[1]) ? h : IntPtr.Zero;
+			return name == playerClass ? player : name == activityClass ? activity : IntPtr.Zero;
 		}
 		public static IntPtr GetStaticFieldID(IntPtr clazz, string name, string sig)
 		{
-			return clazz == Handle(names[0]) && name == "currentActivity" && sig == "Landroid/app/Activity;" ? Handle(name) : IntPtr.Zero;
+			return clazz == player && name == "currentActivity" && sig == "Landroid/app/Activity;" ? currentActivity : IntPtr.Zero;
 		}
 		public static IntPtr GetStaticObjectField(IntPtr clazz, IntPtr fieldID)
 		{
-			return clazz == Handle(names[0]) && fieldID == Handle("currentActivity") ? activity : IntPtr.Zero;
+			return clazz == player && fieldID == currentActivity ? instance : IntPtr.Zero;
 		}
 		public static IntPtr GetMethodID(IntPtr clazz, string name, string sig)
 		{
-			IntPtr h = Handle(name);
-			return clazz == Handle(names[1]) && sig == "()V" && h.ToInt64() > 3 ? h : IntPtr.Zero;
+			int i = Array.IndexOf(adMethods, name);
+			return clazz == activity && sig == "()V" && i >= 0 ? (IntPtr)(firstMethod + i) : IntPtr.Zero;
 		}
-		public static bool IsInstanceOf(IntPtr obj, IntPtr clazz) { return obj == activity && clazz == Handle(names[1]); }
+		public static bool IsInstanceOf(IntPtr obj, IntPtr clazz) { return obj == instance && clazz == activity; }
 		public static void CallVoidMethod(IntPtr obj, IntPtr methodID, jvalue[] args)
 		{
-			if (obj != activity) return;
-			string method = methodID.ToInt64() > 3 ? names[methodID.ToInt64() - 1] : "";
+			if (obj != instance) return;
+			long i = methodID.ToInt64() - firstMethod;
+			string method = i >= 0 && i < adMethods.Length ? adMethods[i] : "";
 			if (method == "EnableAds") adsEnabled = true;
 			if (method == "DisableAds") adsEnabled = false;
 			if (method == "ShowAdv") bannerShown = true;
