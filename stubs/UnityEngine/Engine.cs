@@ -111,10 +111,7 @@ namespace UnityEngine
 
 		public static void Save()
 		{
-			if (file == null) return;
-			List<string> lines = new List<string>();
-			foreach (string line in Lines()) lines.Add(line);
-			File.WriteAllLines(file, lines);
+			if (file != null) File.WriteAllLines(file, Lines());
 		}
 
 		/// <summary>Every key as "name TAB type TAB value", in the order they were first set.</summary>

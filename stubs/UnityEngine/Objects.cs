@@ -100,8 +100,6 @@ namespace UnityEngine
 
 	public class Transform : Component
 	{
-		Vector3 localPos;
-		Quaternion localRot = Quaternion.identity;
 		Transform parentT;
 		internal List<Transform> children = new List<Transform>();
 		public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
@@ -121,29 +119,29 @@ namespace UnityEngine
 				rotation = r;
 			}
 		}
-		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+		public Vector3 localPosition { get; set; }
+		public Quaternion localRotation { get; set; } = Quaternion.identity;
 		public Vector3 position
 		{
-			get { return parentT == null ? localPos : parentT.rotation * Vector3.Scale(parentT.lossyScale, localPos) + parentT.position; }
+			get { return parentT == null ? localPosition : parentT.rotation * Vector3.Scale(parentT.lossyScale, localPosition) + parentT.position; }
 			set
 			{
-				if (parentT == null) { localPos = value; return; }
+				if (parentT == null) { localPosition = value; return; }
 				Vector3 v = Quaternion.Inverse(parentT.rotation) * (value - parentT.position), s = parentT.lossyScale;
-				localPos = new Vector3(v.x / s.x, v.y / s.y, v.z / s.z);
+				localPosition = new Vector3(v.x / s.x, v.y / s.y, v.z / s.z);
 			}
 		}
 		public Quaternion rotation
 		{
-			get { return parentT == null ? localRot : parentT.rotation * localRot; }
-			set { localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
+			get { return parentT == null ? localRotation : parentT.rotation * localRotation; }
+			set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
 
 		public void LookAt(Transform target) { rotation = Quaternion.LookRotation(target.position - position); }
 		/// <summary>Turns about the object's own axes.</summary>
-		public void Rotate(Vector3 eulerAngles) { localRot = localRot * Quaternion.Euler(eulerAngles); }
+		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
 
 		internal override Component Clone()
 		{

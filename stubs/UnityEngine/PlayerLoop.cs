@@ -121,7 +121,7 @@ namespace UnityEngine
 		{
 			GameObject source = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
 			deferAwake++;
-			GameObject copy = CloneTree(source);
+			GameObject copy = CloneTree(source, null);
 			copy.name = source.name + "(Clone)";
 			copy.transform.position = source.transform.position;
 			copy.transform.rotation = source.transform.rotation;
@@ -130,10 +130,11 @@ namespace UnityEngine
 			return original is GameObject ? (Object)copy : copy.components[source.components.IndexOf((Component)original)];
 		}
 
-		static GameObject CloneTree(GameObject source)
+		static GameObject CloneTree(GameObject source, Transform parent)
 		{
 			GameObject copy = new GameObject(source.name);
 			copy.tag = source.tag;
+			copy.transform.parent = parent;
 			copy.transform.localPosition = source.transform.localPosition;
 			copy.transform.localRotation = source.transform.localRotation;
 			copy.transform.localScale = source.transform.localScale;
@@ -145,14 +146,7 @@ namespace UnityEngine
 				if (c is MonoBehaviour) Created((MonoBehaviour)c);
 			}
 			foreach (Transform child in source.transform.children)
-			{
-				Transform t = CloneTree(child.gameObject).transform;
-				Vector3 p = t.localPosition;
-				Quaternion r = t.localRotation;
-				t.parent = copy.transform;
-				t.localPosition = p;
-				t.localRotation = r;
-			}
+				CloneTree(child.gameObject, copy.transform);
 			return copy;
 		}
 
