@@ -31,6 +31,11 @@ public static class AdvertisementManager
 	         AndroidJNI.CallVoidMethod(unityActivityInstance, act_id2, new jvalue[1]);
 		     m_Visible = true;
 	     }
+	    // The looked-up class and activity are local references, which last as long as the thread
+	    // stays attached unless they are deleted.
+	    AndroidJNI.DeleteLocalRef(unityActivityInstance);
+	    AndroidJNI.DeleteLocalRef(recAdAct);
+	    AndroidJNI.DeleteLocalRef(unityClassID);
 	}
 	
 	public static void Disable() {
@@ -48,6 +53,9 @@ public static class AdvertisementManager
 	         AndroidJNI.CallVoidMethod(unityActivityInstance, act_id2, new jvalue[1]);
 		     m_Visible = false;
 	     }
+	    AndroidJNI.DeleteLocalRef(unityActivityInstance);
+	    AndroidJNI.DeleteLocalRef(recAdAct);
+	    AndroidJNI.DeleteLocalRef(unityClassID);
 	}
 
 	/// <summary>
@@ -71,6 +79,9 @@ public static class AdvertisementManager
 	         AndroidJNI.CallVoidMethod(unityActivityInstance, act_id3, new jvalue[1]);
 		     m_Visible = false;
 	     }
+	    AndroidJNI.DeleteLocalRef(unityActivityInstance);
+	    AndroidJNI.DeleteLocalRef(recAdAct);
+	    AndroidJNI.DeleteLocalRef(unityClassID);
 	}
 
 	public static void Show() {
@@ -88,5 +99,8 @@ public static class AdvertisementManager
 	         AndroidJNI.CallVoidMethod(unityActivityInstance, act_id3, new jvalue[1]);
 		     m_Visible = true;
 	     }
+	    AndroidJNI.DeleteLocalRef(unityActivityInstance);
+	    AndroidJNI.DeleteLocalRef(recAdAct);
+	    AndroidJNI.DeleteLocalRef(unityClassID);
 	}
 }

@@ -69,6 +69,9 @@ public class LevelEngine_Control_GUI : MonoBehaviour
     private bool _showHelp   = false,
                  _levelFailed = false;
 
+    // The physics step in force when the level loads, given back when a pause or a hint ends.
+    private float _fixedDeltaTime;
+
     private GUIStyle _styleLabelsBlack,
                      _styleLabelsWhite;
 
@@ -78,6 +81,7 @@ public class LevelEngine_Control_GUI : MonoBehaviour
 
     void Awake()
     {
+        _fixedDeltaTime = Time.fixedDeltaTime;
         _gui_joystick = new gui_object_joystick(GameObject.Find("Hero Controller/gui_joystick").gameObject.GetComponent<GUITexture>());
 
          GUITexture _gui_joystick_exCenter = GameObject.Find("Hero Controller/gui_joystick_center").gameObject.GetComponent<GUITexture>();
@@ -436,11 +440,13 @@ public class LevelEngine_Control_GUI : MonoBehaviour
                     // timeScale carries over into the next scene, so it is reset to 1 before
                     // leaving a paused or finished level.
                     Time.timeScale = 1;
+                    Time.fixedDeltaTime = _fixedDeltaTime;
                     Application.LoadLevel("MainMenu");
                 }else                                                   
                 if (_gui_replay.isTouch(touch) && _gui_replay.State == gui_object_browse.State_GUI.state_active)
                 {
                     Time.timeScale = 1;
+                    Time.fixedDeltaTime = _fixedDeltaTime;
                     Application.LoadLevel("Levels");
                 }else
                 if (_gui_cross.isTouch(touch) && _gui_cross.State == gui_object_browse.State_GUI.state_active)
@@ -575,9 +581,9 @@ public class LevelEngine_Control_GUI : MonoBehaviour
         {
             gameState = LevelEngine_Main.State.Pause;
             // Pausing sets timeScale to 0, which makes deltaTime 0 on later frames. Copying the
-            // current deltaTime into fixedDeltaTime gives the pause and help windows a non-zero
-            // step, because their slide-in code advances by fixedDeltaTime. Without this copy the
-            // buttons would never move while paused.
+            // current deltaTime into fixedDeltaTime gives the pause window a frame's step, because
+            // its slide-in code advances by fixedDeltaTime. The physics step kept in Awake is
+            // given back when the pause ends or the level is left from it.
             Time.fixedDeltaTime = Time.deltaTime;
             Time.timeScale = 0;
             _gui_pause.State = gui_object_browse.State_GUI.state_open;
@@ -589,6 +595,7 @@ public class LevelEngine_Control_GUI : MonoBehaviour
         {
             gameState = LevelEngine_Main.State.Game;
             Time.timeScale = 1;
+            Time.fixedDeltaTime = _fixedDeltaTime;
             _showHelp = false;
             _gui_pause.State = gui_object_browse.State_GUI.state_close;
             _gui_replay.State = gui_object_browse.State_GUI.state_close;
@@ -700,11 +707,12 @@ public class LevelEngine_Control_GUI : MonoBehaviour
 
     private void onChangeCommand(le_Control_Command cc)
     {
-        // cc_game_pause is always forwarded, because each press toggles pause. Other commands are
+        // cc_game_pause is always forwarded, because each press toggles pause, and so are the
+        // browse commands, which come once per swipe or escape press. Other commands are
         // forwarded only when they change, so held input does not flood listeners.
         if (cc == le_Control_Command.cc_game_pause)
             Messenger<le_Control_Command>.Broadcast("le_Main_ControlCommand", cc);
-        else if (_gui_command != cc)
+        else if (_gui_command != cc || (cc >= le_Control_Command.cc_brws_left && cc <= le_Control_Command.cc_brws_esc))
         {
             _gui_command = cc;
             Messenger<le_Control_Command>.Broadcast("le_Main_ControlCommand", cc);

@@ -75,13 +75,13 @@ public class LevelEngine_Control_Key: MonoBehaviour
 	// Реагируем на команду с клавиатуры
 	private void onChangeCommand(LevelEngine_Control_GUI.le_Control_Command cc)
 	{
-		// Pause always goes out, even when repeated, because each press toggles it; other commands
-		// go out only when they change.
+		// Pause always goes out, even when repeated, because each press toggles it; so do the
+		// browse commands, which come once per press. Stick commands go out only when they change.
 		if(cc == LevelEngine_Control_GUI.le_Control_Command.cc_game_pause)
 			Messenger<LevelEngine_Control_GUI.le_Control_Command>.Broadcast("le_Main_ControlCommand", cc);
 		else
 		{
-			if (controlCommand != cc)
+			if (controlCommand != cc || (cc >= LevelEngine_Control_GUI.le_Control_Command.cc_brws_left && cc <= LevelEngine_Control_GUI.le_Control_Command.cc_brws_esc))
 			{
 				controlCommand = cc;
 				Messenger<LevelEngine_Control_GUI.le_Control_Command>.Broadcast("le_Main_ControlCommand", cc);

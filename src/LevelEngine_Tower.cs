@@ -377,12 +377,12 @@ public class LevelEngine_Tower : MonoBehaviour
 	//диапазон в котором видимость true (калиброванно)
 	bool Diapazon(float min, float current, float max)
 	{ 
-		// The window wraps at 0/360. Example: min = -31 and max = 31 accepts 0..31 or 329..360.
-		// Only one end is handled as wrapping, so the window is assumed to be narrower than 360
-		// degrees.
+		// The window wraps at 0/360. Example: min = -31 and max = 31 accepts 0..31 or 329..360,
+		// and min = -251 and max = -109 accepts 109..251. Only one end is handled as wrapping, so
+		// the window is assumed to be narrower than 360 degrees.
 		if (min < 0)// минимал меньше нуля EX: -31
 		{
-			if ((current >= 0 && current <= max)   || (current >= (min+360) && current <= 360)) 
+			if ((current >= 0 && current <= max)   || (current >= (min+360) && current <= (max+360))) 
 			{
 				return true;
 			} else 

@@ -35,6 +35,8 @@ namespace UnityEngine
 			int i = Array.IndexOf(adMethods, name);
 			return clazz == activity && sig == "()V" && i >= 0 ? (IntPtr)(firstMethod + i) : IntPtr.Zero;
 		}
+		// The handles here are plain numbers that nothing holds, so there is nothing to release.
+		public static void DeleteLocalRef(IntPtr obj) { }
 		public static bool IsInstanceOf(IntPtr obj, IntPtr clazz) { return obj == instance && clazz == activity; }
 		public static void CallVoidMethod(IntPtr obj, IntPtr methodID, jvalue[] args)
 		{

@@ -66,6 +66,7 @@ public class LevelTests
 	{
 		Game game = Game.Level(3);
 		Assert.Contains("picture gui_joystick_up(Clone) click 649 165 colour (1.00, 1.00, 1.00, 1.00)", game.Show());
+		int walls = Shown("Walls").FindAll(shown => shown).Count;
 		game.Run("press 649 165");
 		game.Until(() => Game.Chapay.position.z < 13);
 		game.Run("release");
@@ -74,6 +75,8 @@ public class LevelTests
 		Assert.Equal(180, Game.Chapay.eulerAngles.y, 1);
 		Assert.InRange(new Vector3(Game.Chapay.position.x, 0, Game.Chapay.position.z).magnitude, 13.5f, 13.6f);
 		Assert.Equal(180, Game.Center.eulerAngles.y, 1);
+		// Facing the opposite side, as many walls are shown as at the start.
+		Assert.Equal(walls, Shown("Walls").FindAll(shown => shown).Count);
 	}
 
 	[Fact]
@@ -87,6 +90,12 @@ public class LevelTests
 		string back = game.Run("click 585 240", "wait 3", "show");
 		Assert.Contains("Center yaw 0 height 3", back);
 		Assert.DoesNotContain("picture gui_joystick_right click", back);
+		// The same escape button and the same Show axis work again.
+		game.Run("wait 2", "axis HorizontalShow -1", "axis HorizontalShow 0", "wait 3", "click 585 240", "wait 5");
+		Assert.Equal(0, Game.Center.eulerAngles.y, 1);
+		game.Run("axis HorizontalShow -1", "axis HorizontalShow 0", "wait 3");
+		Assert.Equal(60, Game.Center.eulerAngles.y, 1);
+		game.Run("click 585 240", "wait 3");
 		game.Run("wait 2", "axis VerticalShow 1", "axis VerticalShow 0", "wait 3");
 		Assert.Equal(6.9f, Game.Center.position.y, 1);
 		game.Run("axis NoneShow 1", "axis NoneShow 0", "wait 3");
@@ -106,6 +115,7 @@ public class LevelTests
 		Assert.Equal(0, Time.timeScale);
 		Assert.Contains("text guiTime \"00:00\"", game.Run("wait 3", "show"));
 		Assert.DoesNotContain("Game paused", game.Run("click 51 332", "wait 1", "show"));
+		Assert.Equal(0.02f, Time.fixedDeltaTime);
 		Assert.Contains("label \"Game paused\"", game.Run("key Escape", "wait 0.1", "show"));
 		Assert.DoesNotContain("Game paused", game.Run("key Escape", "wait 0.1", "show"));
 		Assert.Contains("text guiTime \"00:02\"", game.Run("wait 1", "show"));
@@ -147,6 +157,7 @@ public class LevelTests
 		Assert.Equal(0, Time.timeScale);
 		Assert.DoesNotContain("window", game.Run("click 749 240", "wait 0.1", "show"));
 		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(0.02f, Time.fixedDeltaTime);
 		// The hint at the start stays shown once: walking away and back brings no window.
 		game.Step('R');
 		game.Step('L');
