@@ -120,7 +120,7 @@ public class gui_object_joystick : gui_object_base {
 				// 18.4, right.
 				float nXY_sin = nY/nXY_hyp;
 				float nRadian = Mathf.Asin(nXY_sin);
-				float nAngle = nRadian*180/3.1415927f;
+				float nAngle = nRadian*180/Mathf.PI;
 				if(Diapazon(-45,nAngle,45)){
 					if(_activeZone.left&&nX<0) _state = State_GUI.state_left;
 					else if(_activeZone.right&&nX>0) _state = State_GUI.state_right;

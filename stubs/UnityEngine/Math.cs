@@ -123,6 +123,7 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
+		public const float PI = 3.1415927f;
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
