@@ -207,11 +207,11 @@ public class MainMenu : MonoBehaviour
 		_styleLabelsGrey = new GUIStyle(_styleLabelsBlack);
 		_styleLabelsGrey.normal.textColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 
-		// Integer division happens before the cast. At 800x480, for example, the exit window is
-		// (66, 160, 665, 160).
-		_rectExitWindow = new Rect((float)(Screen.width/12), (float)(Screen.height/6*2), (float)(Screen.width/6*5), (float)(Screen.height/6*2));
-		_rectLanguageWindow = new Rect((float)(Screen.width/6), (float)(Screen.height/4), (float)(Screen.width/3*2), (float)(Screen.height/2));
-		_rectLoadWindow = new Rect(0, 0, (float)(Screen.width), (float)(Screen.height));
+		// The divisions are between ints, so they round down. At 800x480, for example, the exit
+		// window is (66, 160, 665, 160).
+		_rectExitWindow = new Rect(Screen.width/12, Screen.height/6*2, Screen.width/6*5, Screen.height/6*2);
+		_rectLanguageWindow = new Rect(Screen.width/6, Screen.height/4, Screen.width/3*2, Screen.height/2);
+		_rectLoadWindow = new Rect(0, 0, Screen.width, Screen.height);
 
 		// установить экранные объекты
 		//
@@ -233,14 +233,14 @@ public class MainMenu : MonoBehaviour
 		{
 			int i, j;
 			i = Screen.height;
-			j = (int)((float)Screen.height/480f*1440f);
+			j = (int)(Screen.height/480f*1440f);
 
 			menuBackground.SetTextureDif = new Vector2(j, i);
 
 			// The title keeps its aspect ratio. Its height scales with the screen, and its width
 			// follows from the height.
-			i = (int)((float)nameGame.Height/480f*Screen.height);
-			j = (int)((float)i/nameGame.Height*nameGame.Width);
+			i = (int)(nameGame.Height/480f*Screen.height);
+			j = (int)(i/nameGame.Height*nameGame.Width);
 			nameGame.SetTextureDif = new Vector2(j, i);
 		}
 		menuBackground.onSetDefaultProp(new Vector2(Screen.width/2 - menuBackground.Width/6, Screen.height/2), new Vector2(Screen.width/2 + menuBackground.Width/6, Screen.height/2), new Vector2(menuBackground.Width/4, 0));
@@ -264,7 +264,7 @@ public class MainMenu : MonoBehaviour
 		// The level buttons must exist before the switch below places them.
 		setButtonLevels();
 		
-		Vector2 v2_btn_menu = new Vector2((float)(Screen.width / 4), (float)(Screen.height / 8));
+		Vector2 v2_btn_menu = new Vector2(Screen.width / 4, Screen.height / 8);
 		btnPlay.SetTextureDif = v2_btn_menu;
 		btnPlay.onSetDefaultProp(new Vector2(-Screen.width/3 + btnPlay.Width/2, Screen.height/4*3), new Vector2(Screen.width/3*2 + btnPlay.Width/2, Screen.height/4*3), new Vector2(Screen.width, 0));
 		btnSettings.SetTextureDif = v2_btn_menu;
@@ -277,7 +277,7 @@ public class MainMenu : MonoBehaviour
 		btnMore.SetTextureDif = v2_btn_menu;
 		btnMore.onSetDefaultProp(new Vector2(Screen.width*2 - btnMore.Width/2f - 10, btnMore.Height/2f + 10), new Vector2(Screen.width - btnMore.Width/2f - 10, btnMore.Height/2f + 10), new Vector2(-Screen.width, 0));
 
-		Vector2 v2_btn_set = new Vector2((float)(Screen.width/2), (float)(Screen.height/8));
+		Vector2 v2_btn_set = new Vector2(Screen.width/2, Screen.height/8);
 		btnGameSpeed.SetTextureDif = v2_btn_set;
 		btnGameSpeed.onSetDefaultProp(new Vector2(Screen.width * 1.5f, Screen.height/4*3), new Vector2(Screen.width/2, Screen.height/4*3), new Vector2(-Screen.width, 0));
 		btnClean.SetTextureDif = v2_btn_set;
@@ -1150,7 +1150,7 @@ public class MainMenu : MonoBehaviour
 	{
 		GameObject tmp_obj;
 		GUITexture tmp_button;
-		Vector2 v2_btn_levels = new Vector2((float)(Screen.height / 5), (float)(Screen.height / 5));
+		Vector2 v2_btn_levels = new Vector2(Screen.height / 5, Screen.height / 5);
 
 		// On a repeat call, such as after a records reset, the old button objects are destroyed
 		// before new ones are built. That keeps the old instances from piling up in the scene.
