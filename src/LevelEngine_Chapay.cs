@@ -139,7 +139,7 @@ public class LevelEngine_Chapay : MonoBehaviour {
 			showHelp = true;
 		}
         towerMatrix = new tower_matrix(NUMBER_LEVEL);// Создается класс матрицы TowerMatrix
-        towerSegmentCount = (new Vector2(towerMatrix.MatrixSize.x, towerMatrix.MatrixSize.y));// Кол-во сегментов в столбе и уровней столба
+        towerSegmentCount = towerMatrix.MatrixSize;// Кол-во сегментов в столбе и уровней столба
         towerSegmentNum = Vector2.up;// Герой стоит на первом сегменте в первом уровне.
         towerMatrixNow = towerMatrix.getMatrixElement(towerSegmentNum);// Запоминается состояние тайла в матрице на котором находится герой
         towerSegmentAngle = 360f / towerSegmentCount.x;// Угол на 1 сегмент
@@ -186,8 +186,7 @@ public class LevelEngine_Chapay : MonoBehaviour {
 				onSetJoystickColor(tmb);
 			}
 		}
-		GameObject blackLockObjext = GameObject.Find("BlackLock");
-        blackLock = blackLockObjext.gameObject.GetComponent<GUITexture>();
+        blackLock = GameObject.Find("BlackLock").GetComponent<GUITexture>();
 		blackLock.pixelInset = new Rect(0, 0, Screen.width, Screen.height);
         // Переводим игру в инициализацию
         state = State.Setup;
@@ -571,8 +570,7 @@ public class LevelEngine_Chapay : MonoBehaviour {
 	                    distanceIn = 2;
 						towerSegmentFinishAngle = towerSegmentNum.x * towerSegmentAngle;
 	            }
-	            float tempAngle = towerSegmentFinishAngle;
-	            Quaternion rotation = Quaternion.Euler(0, tempAngle, 0);
+	            Quaternion rotation = Quaternion.Euler(0, towerSegmentFinishAngle, 0);
 	            transformChapay.position = new Vector3(transformCenter.position.x, transformChapay.position.y, transformCenter.position.z);
 	            transformChapay.position -= rotation * Vector3.back * distanceIn;
 	            if (moveDirection < 0) {

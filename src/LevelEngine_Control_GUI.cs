@@ -84,7 +84,6 @@ public class LevelEngine_Control_GUI : MonoBehaviour
         _fixedDeltaTime = Time.fixedDeltaTime;
         _gui_joystick = new gui_object_joystick(GameObject.Find("Hero Controller/gui_joystick").gameObject.GetComponent<GUITexture>());
 
-         GUITexture _gui_joystick_exCenter = GameObject.Find("Hero Controller/gui_joystick_center").gameObject.GetComponent<GUITexture>();
         _gui_joystick.setExTexture(gui_object_joystick.State_GUI.state_center, GameObject.Find("Hero Controller/gui_joystick_center").gameObject.GetComponent<GUITexture>());
         
          GUITexture  _gui_joystick_exLeft  = GameObject.Find("Hero Controller/gui_joystick_left").gameObject.GetComponent<GUITexture>();
@@ -103,20 +102,15 @@ public class LevelEngine_Control_GUI : MonoBehaviour
         _gui_joystick.setExTexture(gui_object_joystick.State_GUI.state_down,   Instantiate(_gui_joystick_exDown)as GUITexture);
         _gui_escape_up = new gui_object_browse(_gui_joystick_exDown);
 
-         GUITexture _gui_pauseButton = GameObject.Find("Hero Controller/gui_btn_pause").gameObject.GetComponent<GUITexture>();
-        _gui_pause = new gui_object_browse(_gui_pauseButton);
+        _gui_pause = new gui_object_browse(GameObject.Find("Hero Controller/gui_btn_pause").gameObject.GetComponent<GUITexture>());
 
-         GUITexture _gui_replayButton = GameObject.Find("Hero Controller/gui_btn_replay").gameObject.GetComponent<GUITexture>();
-        _gui_replay = new gui_object_browse(_gui_replayButton);
+        _gui_replay = new gui_object_browse(GameObject.Find("Hero Controller/gui_btn_replay").gameObject.GetComponent<GUITexture>());
 
-         GUITexture _gui_menuButton = GameObject.Find("Hero Controller/gui_btn_menu").gameObject.GetComponent<GUITexture>();
-        _gui_menu = new gui_object_browse(_gui_menuButton);
+        _gui_menu = new gui_object_browse(GameObject.Find("Hero Controller/gui_btn_menu").gameObject.GetComponent<GUITexture>());
 
-         GUITexture _gui_nextButton = GameObject.Find("Hero Controller/gui_btn_next").gameObject.GetComponent<GUITexture>();
-        _gui_next = new gui_object_browse(_gui_nextButton);
+        _gui_next = new gui_object_browse(GameObject.Find("Hero Controller/gui_btn_next").gameObject.GetComponent<GUITexture>());
 
-         GUITexture _gui_crossButton = GameObject.Find("Hero Controller/gui_btn_cross").gameObject.GetComponent<GUITexture>();
-        _gui_cross = new gui_object_browse(_gui_crossButton);
+        _gui_cross = new gui_object_browse(GameObject.Find("Hero Controller/gui_btn_cross").gameObject.GetComponent<GUITexture>());
 
         timeGUIText = GameObject.Find("guiTime").GetComponent<GUIText>();
     }

@@ -143,8 +143,7 @@ public class LevelEngine_Main: MonoBehaviour
 			// Whole seconds, for example 125.7 s shows as "02:05".
 			int minutes = (int)timePlayedSec / 60;
 			int seconds = (int)timePlayedSec % 60;
-			string text = string.Format("{0:00}:{1:00}", minutes, seconds);
-			timeGUIText.text = text;
+			timeGUIText.text = string.Format("{0:00}:{1:00}", minutes, seconds);
 
 			if(timeGUIText.pixelOffset.y < yOffsetMax) 
 			{

@@ -23,7 +23,7 @@ public class LevelEngine_Nature: MonoBehaviour
 		
 		// Holds the tower's matrix dimensions, not world units; a width of 36 selects the special
 		// cases below.
-		towerSegmentCount = new Vector2(tmInstance.MatrixSize.x, tmInstance.MatrixSize.y);
+		towerSegmentCount = tmInstance.MatrixSize;
 		
 		GameObject Cloud_01 = GameObject.Find("Nature/Cloud_01");
 		GameObject Cloud_02 = GameObject.Find("Nature/Cloud_02");

@@ -215,39 +215,28 @@ public class MainMenu : MonoBehaviour
 
 		// установить экранные объекты
 		//
-		GameObject 	tmp_obj;
-		GUITexture	tmp_menubackground,
-					tmp_nameGame;
-		
-		tmp_obj = GameObject.Find("MenuBackground");
-		tmp_menubackground = tmp_obj.gameObject.GetComponent<GUITexture>();
-		
-		tmp_obj = GameObject.Find("NameGame");
-		tmp_nameGame = tmp_obj.gameObject.GetComponent<GUITexture>();
-		
-		menuBackground = new gui_object_browse(tmp_menubackground);
-		nameGame = new gui_object_browse(tmp_nameGame);
+		menuBackground = new gui_object_browse(GameObject.Find("MenuBackground").GetComponent<GUITexture>());
+		nameGame = new gui_object_browse(GameObject.Find("NameGame").GetComponent<GUITexture>());
 		// The art is laid out for a 480-pixel-high screen. The background is scaled to 1440 wide
 		// at that height, so at 720 high it becomes 2160x720.
 		if (Screen.height != 480)
 		{
-			int i, j;
-			i = Screen.height;
-			j = (int)(Screen.height/480f*1440f);
+			int height, width;
+			height = Screen.height;
+			width = (int)(Screen.height/480f*1440f);
 
-			menuBackground.SetTextureDif = new Vector2(j, i);
+			menuBackground.SetTextureDif = new Vector2(width, height);
 
 			// The title keeps its aspect ratio. Its height scales with the screen, and its width
 			// follows from the height.
-			i = (int)(nameGame.Height/480f*Screen.height);
-			j = (int)(i/nameGame.Height*nameGame.Width);
-			nameGame.SetTextureDif = new Vector2(j, i);
+			height = (int)(nameGame.Height/480f*Screen.height);
+			width = (int)(height/nameGame.Height*nameGame.Width);
+			nameGame.SetTextureDif = new Vector2(width, height);
 		}
 		menuBackground.onSetDefaultProp(new Vector2(Screen.width/2 - menuBackground.Width/6, Screen.height/2), new Vector2(Screen.width/2 + menuBackground.Width/6, Screen.height/2), new Vector2(menuBackground.Width/4, 0));
 		nameGame.onSetDefaultProp(new Vector2(-Screen.width + nameGame.Width/2f, Screen.height - nameGame.Height/2f), new Vector2(nameGame.Width/2f, Screen.height - nameGame.Height/2f), new Vector2(Screen.width, 0f));
 		
-		tmp_obj = GameObject.Find("ButtonMenu");
-		GUITexture tmp_button = tmp_obj.gameObject.GetComponent<GUITexture>();
+		GUITexture tmp_button = GameObject.Find("ButtonMenu").GetComponent<GUITexture>();
 		
 		btnPlay = new gui_object_browse((GUITexture)Instantiate(tmp_button));
 		btnSettings = new gui_object_browse((GUITexture)Instantiate(tmp_button));
@@ -1148,7 +1137,6 @@ public class MainMenu : MonoBehaviour
 	
 	private void setButtonLevels()
 	{
-		GameObject tmp_obj;
 		GUITexture tmp_button;
 		Vector2 v2_btn_levels = new Vector2(Screen.height / 5, Screen.height / 5);
 
@@ -1166,8 +1154,7 @@ public class MainMenu : MonoBehaviour
 		
 		// creat buttons
 		//
-		tmp_obj = GameObject.Find("ButtonLevelOpen");
-		tmp_button = tmp_obj.gameObject.GetComponent<GUITexture>();
+		tmp_button = GameObject.Find("ButtonLevelOpen").GetComponent<GUITexture>();
 		
 		// Always sized for 16 buttons, because Start, OnGUI and the page transitions index slots
 		// 0..15 directly. Slots below _numLevelsOpen get the open-level texture, and the rest get
@@ -1178,8 +1165,7 @@ public class MainMenu : MonoBehaviour
 			btnLvls[i] = new gui_object_browse((GUITexture)Instantiate(tmp_button));
 		}
 		
-		tmp_obj = GameObject.Find("ButtonLevelClose");
-		tmp_button = tmp_obj.gameObject.GetComponent<GUITexture>();
+		tmp_button = GameObject.Find("ButtonLevelClose").GetComponent<GUITexture>();
 		// If _numLevelsOpen is 16 or more, no locked buttons are made. A value above 16 read from
 		// PlayerPrefs would make the first loop write past the end of the array.
 		if (_numLevelsOpen < _numLevelsAll)
