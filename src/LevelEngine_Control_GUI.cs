@@ -82,35 +82,35 @@ public class LevelEngine_Control_GUI : MonoBehaviour
     void Awake()
     {
         _fixedDeltaTime = Time.fixedDeltaTime;
-        _gui_joystick = new gui_object_joystick(GameObject.Find("Hero Controller/gui_joystick").gameObject.GetComponent<GUITexture>());
+        _gui_joystick = new gui_object_joystick(GameObject.Find("Hero Controller/gui_joystick").GetComponent<GUITexture>());
 
-        _gui_joystick.setExTexture(gui_object_joystick.State_GUI.state_center, GameObject.Find("Hero Controller/gui_joystick_center").gameObject.GetComponent<GUITexture>());
+        _gui_joystick.setExTexture(gui_object_joystick.State_GUI.state_center, GameObject.Find("Hero Controller/gui_joystick_center").GetComponent<GUITexture>());
         
-         GUITexture  _gui_joystick_exLeft  = GameObject.Find("Hero Controller/gui_joystick_left").gameObject.GetComponent<GUITexture>();
+         GUITexture  _gui_joystick_exLeft  = GameObject.Find("Hero Controller/gui_joystick_left").GetComponent<GUITexture>();
         _gui_joystick.setExTexture(gui_object_joystick.State_GUI.state_left,   Instantiate(_gui_joystick_exLeft)as GUITexture);
         _gui_escape_right = new gui_object_browse(_gui_joystick_exLeft);
 
-         GUITexture _gui_joystick_exRight = GameObject.Find("Hero Controller/gui_joystick_right").gameObject.GetComponent<GUITexture>();
+         GUITexture _gui_joystick_exRight = GameObject.Find("Hero Controller/gui_joystick_right").GetComponent<GUITexture>();
         _gui_joystick.setExTexture(gui_object_joystick.State_GUI.state_right,  Instantiate(_gui_joystick_exRight)as GUITexture);
         _gui_escape_left = new gui_object_browse(_gui_joystick_exRight);
 
-          GUITexture _gui_joystick_exUp    = GameObject.Find("Hero Controller/gui_joystick_up").gameObject.GetComponent<GUITexture>();
+          GUITexture _gui_joystick_exUp    = GameObject.Find("Hero Controller/gui_joystick_up").GetComponent<GUITexture>();
         _gui_joystick.setExTexture(gui_object_joystick.State_GUI.state_up,     Instantiate(_gui_joystick_exUp)as GUITexture);
         _gui_escape_down = new gui_object_browse(_gui_joystick_exUp);
 
-         GUITexture _gui_joystick_exDown  = GameObject.Find("Hero Controller/gui_joystick_down").gameObject.GetComponent<GUITexture>();
+         GUITexture _gui_joystick_exDown  = GameObject.Find("Hero Controller/gui_joystick_down").GetComponent<GUITexture>();
         _gui_joystick.setExTexture(gui_object_joystick.State_GUI.state_down,   Instantiate(_gui_joystick_exDown)as GUITexture);
         _gui_escape_up = new gui_object_browse(_gui_joystick_exDown);
 
-        _gui_pause = new gui_object_browse(GameObject.Find("Hero Controller/gui_btn_pause").gameObject.GetComponent<GUITexture>());
+        _gui_pause = new gui_object_browse(GameObject.Find("Hero Controller/gui_btn_pause").GetComponent<GUITexture>());
 
-        _gui_replay = new gui_object_browse(GameObject.Find("Hero Controller/gui_btn_replay").gameObject.GetComponent<GUITexture>());
+        _gui_replay = new gui_object_browse(GameObject.Find("Hero Controller/gui_btn_replay").GetComponent<GUITexture>());
 
-        _gui_menu = new gui_object_browse(GameObject.Find("Hero Controller/gui_btn_menu").gameObject.GetComponent<GUITexture>());
+        _gui_menu = new gui_object_browse(GameObject.Find("Hero Controller/gui_btn_menu").GetComponent<GUITexture>());
 
-        _gui_next = new gui_object_browse(GameObject.Find("Hero Controller/gui_btn_next").gameObject.GetComponent<GUITexture>());
+        _gui_next = new gui_object_browse(GameObject.Find("Hero Controller/gui_btn_next").GetComponent<GUITexture>());
 
-        _gui_cross = new gui_object_browse(GameObject.Find("Hero Controller/gui_btn_cross").gameObject.GetComponent<GUITexture>());
+        _gui_cross = new gui_object_browse(GameObject.Find("Hero Controller/gui_btn_cross").GetComponent<GUITexture>());
 
         timeGUIText = GameObject.Find("guiTime").GetComponent<GUIText>();
     }

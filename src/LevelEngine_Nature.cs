@@ -115,9 +115,9 @@ public class LevelEngine_Nature: MonoBehaviour
 				foreach(GameObject go in temp)
 				{
 					if(lastCameraHeight < 8.0f)
-						go.gameObject.renderer.enabled = true;
+						go.renderer.enabled = true;
 					else
-						go.gameObject.renderer.enabled = false;
+						go.renderer.enabled = false;
 				}
 			}
 		}

@@ -363,14 +363,14 @@ public class LevelEngine_Tower : MonoBehaviour
 			foreach (GameObject flag in mas) 
 			{
 				// Wall objects are shown only when their own yaw falls inside the walls' window.
-				flag.gameObject.renderer.enabled = Diapazon(minValue, flag.transform.eulerAngles.y, maxValue);
+				flag.renderer.enabled = Diapazon(minValue, flag.transform.eulerAngles.y, maxValue);
 			}
 			minValue 	= lastCameraAngle - anlgesRender[0, anglesRenderNum];
 			maxValue 	= lastCameraAngle + anlgesRender[0, anglesRenderNum];
 			
 			foreach (GameObject flag in roof)
 			{
-				flag.gameObject.renderer.enabled = Diapazon(minValue, flag.transform.eulerAngles.y, maxValue);
+				flag.renderer.enabled = Diapazon(minValue, flag.transform.eulerAngles.y, maxValue);
 			}
 		}
 	}

@@ -360,7 +360,7 @@ public class MainMenu : MonoBehaviour
 
 		// preload
 		GameObject go_preload = GameObject.Find("PreloadAnim");
-		prAnimTex = go_preload.gameObject.GetComponent<GUITexture>().texture;
+		prAnimTex = go_preload.GetComponent<GUITexture>().texture;
 		// Only the preload texture is kept. The scene object is destroyed so it is not drawn as a
 		// GUITexture.
 		Destroy(go_preload);

@@ -44,7 +44,6 @@ namespace UnityEngine
 			AddComponent<Transform>();
 			PlayerLoop.objects.Add(this);
 		}
-		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return (Transform)components[0]; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
