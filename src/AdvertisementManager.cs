@@ -20,7 +20,7 @@ public static class AdvertisementManager
 
 	    IntPtr recAdAct = AndroidJNI.FindClass( "com/torrezo/tower/RecdenactActivity" );
 
-	    IntPtr act_id2 = AndroidJNI.GetMethodID(recAdAct, "EnableAds", "()V");
+	    IntPtr methodID = AndroidJNI.GetMethodID(recAdAct, "EnableAds", "()V");
 	    
 	    // If the running activity is not this subclass, the call is skipped and m_Visible keeps
 	    // its old value, so it never reflects an attempted call.
@@ -28,7 +28,7 @@ public static class AdvertisementManager
 	    {
 	         // EnableAds takes no arguments ("()V"), so the one-element jvalue array carries
 	         // nothing the Java side reads.
-	         AndroidJNI.CallVoidMethod(unityActivityInstance, act_id2, new jvalue[1]);
+	         AndroidJNI.CallVoidMethod(unityActivityInstance, methodID, new jvalue[1]);
 		     m_Visible = true;
 	     }
 	    // The looked-up class and activity are local references, which last as long as the thread
@@ -46,11 +46,11 @@ public static class AdvertisementManager
 
 	    IntPtr recAdAct = AndroidJNI.FindClass( "com/torrezo/tower/RecdenactActivity" );
 
-	    IntPtr act_id2 = AndroidJNI.GetMethodID(recAdAct, "DisableAds", "()V");
+	    IntPtr methodID = AndroidJNI.GetMethodID(recAdAct, "DisableAds", "()V");
 	    
 	    if(AndroidJNI.IsInstanceOf(unityActivityInstance, recAdAct))
 	    {
-	         AndroidJNI.CallVoidMethod(unityActivityInstance, act_id2, new jvalue[1]);
+	         AndroidJNI.CallVoidMethod(unityActivityInstance, methodID, new jvalue[1]);
 		     m_Visible = false;
 	     }
 	    AndroidJNI.DeleteLocalRef(unityActivityInstance);
@@ -72,11 +72,11 @@ public static class AdvertisementManager
 
 	    // Method names are looked up by string at run time; renaming the Java method fails only
 	    // when this runs, not at build.
-	    IntPtr act_id3 = AndroidJNI.GetMethodID(recAdAct, "HideAdv", "()V");
+	    IntPtr methodID = AndroidJNI.GetMethodID(recAdAct, "HideAdv", "()V");
 	    
 	    if(AndroidJNI.IsInstanceOf(unityActivityInstance, recAdAct))
 	    {
-	         AndroidJNI.CallVoidMethod(unityActivityInstance, act_id3, new jvalue[1]);
+	         AndroidJNI.CallVoidMethod(unityActivityInstance, methodID, new jvalue[1]);
 		     m_Visible = false;
 	     }
 	    AndroidJNI.DeleteLocalRef(unityActivityInstance);
@@ -92,11 +92,11 @@ public static class AdvertisementManager
 
 	    IntPtr recAdAct = AndroidJNI.FindClass( "com/torrezo/tower/RecdenactActivity" );
 
-	    IntPtr act_id3 = AndroidJNI.GetMethodID(recAdAct, "ShowAdv", "()V");
+	    IntPtr methodID = AndroidJNI.GetMethodID(recAdAct, "ShowAdv", "()V");
 	    
 	    if(AndroidJNI.IsInstanceOf(unityActivityInstance, recAdAct))
 	    {
-	         AndroidJNI.CallVoidMethod(unityActivityInstance, act_id3, new jvalue[1]);
+	         AndroidJNI.CallVoidMethod(unityActivityInstance, methodID, new jvalue[1]);
 		     m_Visible = true;
 	     }
 	    AndroidJNI.DeleteLocalRef(unityActivityInstance);

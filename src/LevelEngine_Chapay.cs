@@ -33,7 +33,7 @@ public class LevelEngine_Chapay : MonoBehaviour {
     private MoveDirection moveDirection = MoveDirection.None;
 	private LookDirection lookDirection = LookDirection.None;
 	private string smAltAnimName;
-	private bool smAlfAnimPlay = false;
+	private bool smAltAnimPlay = false;
 	private float smSecondLeft = 6.0f;
 	private int smTurnDirection = 0;
 	public string[] smArrayPlayingAnim = new string[4];
@@ -317,7 +317,7 @@ public class LevelEngine_Chapay : MonoBehaviour {
 		smSecondLeft -= Time.deltaTime;
 		if (ccNext != ccNow) {
 			Idle();
-			smAlfAnimPlay = false;
+			smAltAnimPlay = false;
 			smSecondLeft = 6.0f;
 			switch (ccNext) {
 				case LevelEngine_Control_GUI.le_Control_Command.cc_null: // Нет нажатий
@@ -341,14 +341,14 @@ public class LevelEngine_Chapay : MonoBehaviour {
 					animation.Play(a_LookLeft.name);
 					smLookAnimName = a_LookLeft.name;
 					onChangeCenter(LevelEngine_Center.le_Center_Command.turnLeft);
-					setDirectionValuesLooK();
+					setDirectionValuesLook();
 					break;
 				case LevelEngine_Control_GUI.le_Control_Command.cc_brws_right: // Смотреть вправо
 					lookDirection = LookDirection.Right;
 					animation.Play(a_LookRight.name);
 					smLookAnimName = a_LookRight.name;
 					onChangeCenter(LevelEngine_Center.le_Center_Command.turnRight);
-					setDirectionValuesLooK();
+					setDirectionValuesLook();
 					break;
 				case LevelEngine_Control_GUI.le_Control_Command.cc_brws_up: // Смотреть вверх
 					// Looking up is allowed only at least nine levels below the top, and looking
@@ -358,7 +358,7 @@ public class LevelEngine_Chapay : MonoBehaviour {
 						animation.Play(a_LookUp.name);
 						smLookAnimName = a_LookUp.name;
 						onChangeCenter(LevelEngine_Center.le_Center_Command.turnUp);
-						setDirectionValuesLooK();
+						setDirectionValuesLook();
 					}
 					break;
 				case LevelEngine_Control_GUI.le_Control_Command.cc_brws_down: // Смотреть вниз
@@ -367,7 +367,7 @@ public class LevelEngine_Chapay : MonoBehaviour {
 						animation.Play(a_LookDown.name);
 						smLookAnimName = a_LookDown.name;
 						onChangeCenter(LevelEngine_Center.le_Center_Command.turnDown);
-						setDirectionValuesLooK();
+						setDirectionValuesLook();
 					}
 					break;
 				case LevelEngine_Control_GUI.le_Control_Command.cc_brws_esc:
@@ -379,13 +379,13 @@ public class LevelEngine_Chapay : MonoBehaviour {
 				default:
 					break;
 			}
-		} else if (smAlfAnimPlay) {
+		} else if (smAltAnimPlay) {
 			if (!animation.IsPlaying(smAltAnimName)) {
 				// Idle3 is followed by sitting down instead of a return to idle; its name then
 				// becomes the alternative so the same check ends it later.
 				if (smAltAnimName != a_Idle3.name) {
 					Idle();
-					smAlfAnimPlay = false;
+					smAltAnimPlay = false;
 					smSecondLeft = 6.0f;
 				} else {
 		      		SitDown();
@@ -687,7 +687,7 @@ public class LevelEngine_Chapay : MonoBehaviour {
 	#region setDirectionOrLook
 	void setDirectionValuesLR () {
 		moveDirection = MoveDirection.None;
-		float temp = towerSegmentNum.y;
+		float oldLevel = towerSegmentNum.y;
 		if (ccNext == LevelEngine_Control_GUI.le_Control_Command.cc_jsk_left) {
 			// A step value of 10 marks a closed side; any other value is the level change for that
 			// step, added to the level index y.
@@ -704,13 +704,13 @@ public class LevelEngine_Chapay : MonoBehaviour {
 			}
 		}
 		if (moveDirection != MoveDirection.None) {
-			if (temp == towerSegmentNum.y) {
+			if (oldLevel == towerSegmentNum.y) {
 				if (gameSpeed > 1f) {
 					smFinalAnim = a_Walk_Turbo.name;
 				} else {
 					smFinalAnim = a_Walk.name;
 				}
-			} else if (temp < towerSegmentNum.y) {
+			} else if (oldLevel < towerSegmentNum.y) {
 				if (gameSpeed > 1f) {
 					smFinalAnim = a_StairsUp_Turbo.name;
 				} else {
@@ -775,7 +775,7 @@ public class LevelEngine_Chapay : MonoBehaviour {
 						smAltAnimName = a_LockRight.name;
 					}
 				animation.CrossFade(smAltAnimName);
-				smAlfAnimPlay = true;
+				smAltAnimPlay = true;
 			}
 			// A blocked side move plays a lock animation and resets the next command to center, so
 			// the same press is not seen again as new input on the next frame.
@@ -790,7 +790,7 @@ public class LevelEngine_Chapay : MonoBehaviour {
 		// Положение по высоте должно быть фиксированно.
 		heightHeroPosition = towerSegmentNum.y * heightElement;
 		transformChapay.position = new Vector3(transformChapay.position.x, heightHeroPosition, transformChapay.position.z);
-		float temp = towerSegmentNum.y;
+		float oldLevel = towerSegmentNum.y;
 		if (ccNext == LevelEngine_Control_GUI.le_Control_Command.cc_jsk_left) {
 			if (towerMatrixNow.StepLeft != 10) {
 				moveDirection = MoveDirection.Left;
@@ -803,9 +803,9 @@ public class LevelEngine_Chapay : MonoBehaviour {
 			}
 		}
 		if (moveDirection != MoveDirection.None) {
-			if (temp == towerSegmentNum.y) {
+			if (oldLevel == towerSegmentNum.y) {
 				Walk();
-			} else if (temp < towerSegmentNum.y) {
+			} else if (oldLevel < towerSegmentNum.y) {
 				StairsUp();
 			} else {
 				StairsDown();
@@ -910,7 +910,7 @@ public class LevelEngine_Chapay : MonoBehaviour {
 					smAltAnimName = a_LockIn2.name;
 				}
 				animation.CrossFade(smAltAnimName);
-				smAlfAnimPlay = true;
+				smAltAnimPlay = true;
 			} else {
 				if (ccNow == LevelEngine_Control_GUI.le_Control_Command.cc_jsk_right ||
 				ccNow == LevelEngine_Control_GUI.le_Control_Command.cc_jsk_left) {
@@ -939,7 +939,7 @@ public class LevelEngine_Chapay : MonoBehaviour {
 		}
 		ccNow = ccNext;
 	}
-	void setDirectionValuesLooK() {
+	void setDirectionValuesLook() {
 		// При нажатии со стороны задаем перемещение
 		// расчет, что герою делать, уже завершен, поэтому переходим в следующий мод героя
 		ccNow = ccNext;
@@ -1012,7 +1012,7 @@ public class LevelEngine_Chapay : MonoBehaviour {
                 smAltAnimName = a_Idle3.name;
         }
         animation.CrossFade(smAltAnimName);
-        smAlfAnimPlay = true;
+        smAltAnimPlay = true;
     }
 	void onLEChapayCenterCommand(LevelEngine_Center.le_Center_Command le_cc) {
 		centerState = le_cc;

@@ -32,14 +32,14 @@ public class LevelEngine_Main: MonoBehaviour
 			NUMBER_LEVEL = PlayerPrefs.GetInt("NumLevelsPlay");
 			
 		tower_matrix tmInstance = new tower_matrix(NUMBER_LEVEL);
-		Vector2 vTemp = tmInstance.MatrixSize;
+		Vector2 towerSize = tmInstance.MatrixSize;
 		
 		// Crow distance depends on tower width, for example 12.5 for a width of 20; other widths
 		// leave it at 0.
-		if(vTemp.x == 20.0f)		crowDistance = 12.5f;
-		else if(vTemp.x == 12.0f)	crowDistance = 9.0f;
-		else if(vTemp.x == 28.0f) 	crowDistance = 16.0f;
-		else if(vTemp.x == 36.0f)	crowDistance = 19.5f;
+		if(towerSize.x == 20.0f)		crowDistance = 12.5f;
+		else if(towerSize.x == 12.0f)	crowDistance = 9.0f;
+		else if(towerSize.x == 28.0f) 	crowDistance = 16.0f;
+		else if(towerSize.x == 36.0f)	crowDistance = 19.5f;
 		
 		transformCenter = GameObject.Find("Center").transform;
 		helpMatrix = new help_matrix(NUMBER_LEVEL);
@@ -245,21 +245,21 @@ public class LevelEngine_Main: MonoBehaviour
 	{
 		// Looks up the hint matrix by the rounded tower rotation and height.
 		Vector2 curPos = new Vector2(Mathf.Round(transformCenter.eulerAngles.y), Mathf.Round(transformCenter.position.y));	
-		int[] heroPos = helpMatrix.getMatrixElement(curPos);
+		int[] numHelp = helpMatrix.getMatrixElement(curPos);
 		
 		// A zero first element means there is no hint here.
-		if(heroPos[0] != 0) 
+		if(numHelp[0] != 0) 
 		{ // Остановка героя
 			Messenger<LevelEngine_Control_GUI.le_Control_Command>.Broadcast("le_Chapay_ControlCommand", LevelEngine_Control_GUI.le_Control_Command.cc_jsk_center);
 			Messenger<LevelEngine_Control_GUI.le_Control_Command>.Broadcast("le_Control_Command", LevelEngine_Control_GUI.le_Control_Command.cc_jsk_center);
 			//  перемещение героя к нужному объекту
-			OnSetNumHelp(heroPos);
+			OnSetNumHelp(numHelp);
 		}
 	} 
-	private void OnSetNumHelp(int[] posHero)
+	private void OnSetNumHelp(int[] numHelp)
 	{	// Подключаем модуль подсказок 
 		// Sets the state to Pause without broadcasting cc_on_pause.
 		state = State.Pause;
-		Messenger<int, int>.Broadcast("le_Control_Help", posHero[0], posHero[1]);
+		Messenger<int, int>.Broadcast("le_Control_Help", numHelp[0], numHelp[1]);
 	}
 }

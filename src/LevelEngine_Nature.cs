@@ -110,9 +110,9 @@ public class LevelEngine_Nature: MonoBehaviour
 			// only on the width-36 tower; they are visible below 8.
 			if(lastCameraHeight > 7.0f && lastCameraHeight < 9.0f && towerSegmentCount.x == 36)
 			{
-				GameObject[] temp = GameObject.FindGameObjectsWithTag("Ground");
+				GameObject[] grounds = GameObject.FindGameObjectsWithTag("Ground");
 				
-				foreach(GameObject go in temp)
+				foreach(GameObject go in grounds)
 				{
 					if(lastCameraHeight < 8.0f)
 						go.renderer.enabled = true;
@@ -129,11 +129,11 @@ public class LevelEngine_Nature: MonoBehaviour
 			lastCameraAngle = transformCamera.eulerAngles.y - 180.0f;
 			
 			// Облака
-			GameObject[] Clouds = GameObject.FindGameObjectsWithTag("Clouds");
+			GameObject[] clouds = GameObject.FindGameObjectsWithTag("Clouds");
 			
-			foreach(GameObject clouds in Clouds)
+			foreach(GameObject cloud in clouds)
 			{
-				clouds.transform.rotation = Quaternion.Euler(0, lastCameraAngle, 0);
+				cloud.transform.rotation = Quaternion.Euler(0, lastCameraAngle, 0);
 			}	
 		}
 	}

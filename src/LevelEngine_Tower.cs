@@ -11,7 +11,7 @@ public class LevelEngine_Tower : MonoBehaviour
 	private int[,]					tempTM;
 	private int						anglesRenderNum;
 	private float scaleWallY 		= 8.5f; // это вертикальный размер башни
-	private float[,] anlgesRender	= new float[,] { {140, 120, 108, 58}, {77, 71, 73, 58} };
+	private float[,] anglesRender	= new float[,] { {140, 120, 108, 58}, {77, 71, 73, 58} };
 	private float lastCameraAngle;
 	private Transform 				transformCamera;
 	private float distance 			= 10;
@@ -352,25 +352,25 @@ public class LevelEngine_Tower : MonoBehaviour
 			
 			lastCameraAngle = transformCamera.eulerAngles.y - 180;
 			
-			// Walls use row 1 of anlgesRender and steps and platforms use row 0. The column is
+			// Walls use row 1 of anglesRender and steps and platforms use row 0. The column is
 			// picked by tower size: 12→0, 20→1, 28→2, 36→3. For 20 segments, walls stay visible
 			// within ±71 degrees of the view angle and steps within ±120.
-			float minValue 	= lastCameraAngle - anlgesRender[1,anglesRenderNum];
-			float maxValue 	= lastCameraAngle + anlgesRender[1,anglesRenderNum];
+			float minValue 	= lastCameraAngle - anglesRender[1,anglesRenderNum];
+			float maxValue 	= lastCameraAngle + anglesRender[1,anglesRenderNum];
 			
-			GameObject[] mas 	= GameObject.FindGameObjectsWithTag("Walls");
-			GameObject[] roof 	= GameObject.FindGameObjectsWithTag("Plato_Stupen");
-			foreach (GameObject flag in mas) 
+			GameObject[] walls 	= GameObject.FindGameObjectsWithTag("Walls");
+			GameObject[] steps 	= GameObject.FindGameObjectsWithTag("Plato_Stupen");
+			foreach (GameObject wall in walls) 
 			{
 				// Wall objects are shown only when their own yaw falls inside the walls' window.
-				flag.renderer.enabled = Diapazon(minValue, flag.transform.eulerAngles.y, maxValue);
+				wall.renderer.enabled = Diapazon(minValue, wall.transform.eulerAngles.y, maxValue);
 			}
-			minValue 	= lastCameraAngle - anlgesRender[0, anglesRenderNum];
-			maxValue 	= lastCameraAngle + anlgesRender[0, anglesRenderNum];
+			minValue 	= lastCameraAngle - anglesRender[0, anglesRenderNum];
+			maxValue 	= lastCameraAngle + anglesRender[0, anglesRenderNum];
 			
-			foreach (GameObject flag in roof)
+			foreach (GameObject step in steps)
 			{
-				flag.renderer.enabled = Diapazon(minValue, flag.transform.eulerAngles.y, maxValue);
+				step.renderer.enabled = Diapazon(minValue, step.transform.eulerAngles.y, maxValue);
 			}
 		}
 	}
