@@ -127,13 +127,13 @@ public class MainMenu : MonoBehaviour
 			int i_menustate = PlayerPrefs.GetInt("MenuState");
 			switch (i_menustate)
 			{
-			case 0:
+			case (int)Menu_State.ms_main:
 				_menuState = Menu_State.ms_main;
 				break;
-			case 1:
+			case (int)Menu_State.ms_levels_01:
 				_menuState = Menu_State.ms_levels_01;
 				break;
-			case 2:
+			case (int)Menu_State.ms_levels_02:
 				_menuState = Menu_State.ms_levels_02;
 				break;
 			}
